@@ -1,0 +1,36 @@
+using BlazorApp.Properties;
+using Microsoft.AspNetCore.Mvc;
+using Microsoft.Extensions.Configuration;
+using System.IO;
+
+namespace BlazorApp.Helper
+{
+    public class ParameterHelper
+    {
+
+        public string GetParameter(string Keyvalue)
+        {
+            var Configuration = GetConfiguration();
+            var settings = Configuration.GetSection("Appsettings").GetSection(Keyvalue).Value;
+            return settings;
+        }
+
+        public string GetConnString(string Keyvalue)
+        {
+            var Configuration = GetConfiguration();
+            var settings = Configuration.GetSection("ConnectionStrings").GetSection(Keyvalue).Value;
+            return settings;
+        }
+
+        public IConfigurationRoot GetConfiguration()
+        {
+            var builder = new ConfigurationBuilder()
+                .SetBasePath(Directory.GetCurrentDirectory())
+                .AddJsonFile("appsettings.json", optional: true, reloadOnChange: true);
+
+            return builder.Build();
+        }
+
+
+    }
+}

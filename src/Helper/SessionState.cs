@@ -1,0 +1,12 @@
+using System; using System.Collections.Generic; using System.Data.SqlClient; using System.IO; using System.Linq; using System.Threading.Tasks;
+
+namespace BlazorApp.Helper
+
+{
+
+    public class SessionState
+    {
+        public string SessionUser { get; set; }
+    }
+
+}

@@ -1,7 +1,5 @@
 using BlazorApp.Helper;
-using BWPM.Shared;
 using BWPMModels;
-using BWPMModels.HelperModels;
 using Dapper;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Mvc;

@@ -1,4 +1,3 @@
-using BlazorApp.Properties;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.Extensions.Configuration;
 using System.IO;

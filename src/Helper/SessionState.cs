@@ -1,4 +1,4 @@
-using System; using System.Collections.Generic; using System.Data.SqlClient; using System.IO; using System.Linq; using System.Threading.Tasks;
+using System; using System.Collections.Generic; using System.IO; using System.Linq; using System.Threading.Tasks;
 
 namespace BlazorApp.Helper
 

@@ -12,8 +12,6 @@ using Syncfusion.Blazor.Popups;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Calendars;
-using Syncfusion.Blazor.Data;
 using Syncfusion.Blazor;
 using BlazorApp.Controller;
 using Syncfusion.Blazor.Navigations;

@@ -1,5 +1,4 @@
 using BlazorApp.Controller;
-using BlazorApp.Pages.DisplayData;
 using Blazored.SessionStorage;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Authorization;

@@ -11,7 +11,7 @@ using System.Security.Claims;
 
 namespace BlazorApp.Pages.Admin.User
 {
-    public class UserListBase : BWPMComponentBase
+    public class UserListBase : ListBase
     {
     }
 }

@@ -1,0 +1,9 @@
+namespace BlazorApp.Models
+{
+    /// <summary>
+    /// Injected by MainLayout; nothing calls it.
+    /// </summary>
+    public class ExampleService
+    {
+    }
+}

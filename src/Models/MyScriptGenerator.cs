@@ -1,0 +1,9 @@
+namespace BWPMModels
+{
+    /// <summary>
+    /// Reply row of the script generator's web service (MyScriptController); no screen uses it yet.
+    /// </summary>
+    public class MyScriptGenerator
+    {
+    }
+}

@@ -225,6 +225,8 @@ namespace BlazorApp.Pages.Admin.Beruf
                 {
                     await sessionStorage.SetItemAsync("UserID", uid);
                 }
+                // The stored id is the one the save handlers stamp, from this render on.
+                userid = uid;
             }
         }
 

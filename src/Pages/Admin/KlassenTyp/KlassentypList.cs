@@ -182,6 +182,8 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
                 {
                     await sessionStorage.SetItemAsync<string>("UserID", claimValue);
                 }
+                // The stored id is the one the save handlers stamp, from this render on.
+                userid = claimValue;
             }
         }
 

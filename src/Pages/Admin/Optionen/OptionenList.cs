@@ -174,6 +174,8 @@ namespace BlazorApp.Pages.Admin.Optionen
                 {
                     await sessionStorage.SetItemAsync<string>("UserID", userid2);
                 }
+                // The stored id is the one the save handlers stamp, from this render on.
+                userid = userid2;
             }
         }
 

@@ -185,6 +185,8 @@ namespace BlazorApp.Pages.Admin.Schulhaus
                     await sessionStorage.SetItemAsync("UserID", user);
 
                 }
+                // The stored id is the one the save handlers stamp, from this render on.
+                userid = user;
 
             }
         }

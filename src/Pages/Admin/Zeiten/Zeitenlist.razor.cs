@@ -211,6 +211,8 @@ namespace BlazorApp.Pages.Admin.Zeiten
                         await sessionStorage.SetItemAsync("UserID", displayname);
 
                     }
+                    // The stored id is the one the save handlers stamp, from this render on.
+                    userid = displayname;
             }
 
         }

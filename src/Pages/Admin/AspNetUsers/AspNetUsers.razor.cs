@@ -51,6 +51,12 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                 gridBuilder.AddAttribute(7, "Mode", EditMode.Dialog);
                 gridBuilder.CloseComponent();
 
+                gridBuilder.OpenComponent<GridEvents<BWPMModels.AspNetUsers>>(10);
+                gridBuilder.AddAttribute(11, "OnActionBegin", EventCallback.Factory.Create<ActionEventArgs<BWPMModels.AspNetUsers>>(this, OnBeginHandler));
+                gridBuilder.AddAttribute(12, "OnActionComplete", EventCallback.Factory.Create<ActionEventArgs<BWPMModels.AspNetUsers>>(this, OnCompletedHandler));
+                gridBuilder.AddAttribute(13, "OnDataBound", EventCallback.Factory.Create<BeforeDataBoundArgs<BWPMModels.AspNetUsers>>(this, RowDataBoundHandler));
+                gridBuilder.CloseComponent();
+
                 gridBuilder.OpenComponent<GridColumns>(8);
                 gridBuilder.AddAttribute(9, "ChildContent", (RenderFragment)(columnsBuilder =>
                 {

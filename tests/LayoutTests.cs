@@ -36,5 +36,15 @@ namespace BlazorApp.Tests
             layout.FindAll(".rz-dropdown-item").First(i => i.TextContent.Trim() == "Dark").Click();
             Assert.Equal("_content/Radzen.Blazor/css/dark.css", layout.Find("link").GetAttribute("href"));
         }
+
+        [Theory]
+        [InlineData("Firma", "Firma,Ansprechpartner,Berufsangebot,Abmelden,Anmelden,Registrierung Firma,Registrierung Lehrer,ScriptGenerator,ShowConfig")]
+        [InlineData("Administrators", "Stammdaten,Berufe,Klassentypen,Optionen,Schulhäuser,Zeiten,Benutzer,AspNetUsers,Rollen der Benutzer,Benutzer und Rollen,Benutzer,Abmelden")]
+        public void Rolle_sieht_ihr_Menu_mit_Abmelden(string rolle, string menu)
+        {
+            Anmeldung.SetRoles(rolle);
+
+            Assert.Equal(menu.Split(','), Menu(Layout()));
+        }
     }
 }

@@ -1,9 +1,13 @@
 using AngleSharp.Dom;
+using BlazorApp.Data;
+using BlazorApp.Helper;
 using BlazorApp.Models;
 using Blazored.SessionStorage;
 using Bunit;
 using Bunit.TestDoubles;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Identity;
+using Microsoft.EntityFrameworkCore;
 using Microsoft.Extensions.DependencyInjection;
 using Radzen;
 
@@ -27,8 +31,23 @@ namespace BlazorApp.Tests
             Services.AddScoped<ThemeState>();
             Services.AddScoped<ExampleService>();
             Services.AddHttpContextAccessor();
+            string connection = new ParameterHelper().GetConnString("BWPMConnection");
+            Services.AddDbContext<ApplicationDbContext>(options => options.UseMySql(connection, ServerVersion.AutoDetect(connection)));
+            Services.AddIdentityCore<IdentityUser>().AddRoles<IdentityRole>().AddEntityFrameworkStores<ApplicationDbContext>();
             Anmeldung = AddAuthorization();
             Anmeldung.SetAuthorized("tester");
+        }
+
+        /// <summary>
+        /// A user of Identity with this role, made through the program's UserManager.
+        /// </summary>
+        protected IdentityUser Benutzer(string mail, string rolle)
+        {
+            var userManager = Services.GetRequiredService<UserManager<IdentityUser>>();
+            var benutzer = new IdentityUser { UserName = mail, Email = mail };
+            userManager.CreateAsync(benutzer, "Geheim1!").Wait();
+            userManager.AddToRoleAsync(benutzer, rolle).Wait();
+            return benutzer;
         }
 
         /// <summary>

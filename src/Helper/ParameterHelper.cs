@@ -23,9 +23,11 @@ namespace BlazorApp.Helper
 
         public IConfigurationRoot GetConfiguration()
         {
+            // Each call reads the file anew, so no file watcher is needed; one per call would use up
+            // the system's inotify instances after a hundred or so database calls.
             var builder = new ConfigurationBuilder()
                 .SetBasePath(Directory.GetCurrentDirectory())
-                .AddJsonFile("appsettings.json", optional: true, reloadOnChange: true);
+                .AddJsonFile("appsettings.json", optional: true, reloadOnChange: false);
 
             return builder.Build();
         }

@@ -413,6 +413,8 @@ namespace BlazorApp.Pages.Company
             }
             PlatzID = "1";
             KlassenTypID = "1";
+            // The lists and the offer loaded above show only after one more render.
+            StateHasChanged();
         }
 
         

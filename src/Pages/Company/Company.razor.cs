@@ -86,6 +86,8 @@ namespace BlazorApp.Pages.Company
                 // First() throws when the user has no linked company; only the first match is
                 // edited and saved.
                 _firma = Firmendaten.First();
+                // The form shows the loaded company only after one more render.
+                StateHasChanged();
 
 
             }

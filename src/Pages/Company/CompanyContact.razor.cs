@@ -41,8 +41,8 @@ namespace BlazorApp.Pages.Company
         }
 
         /// <summary>
-        /// Runs after every render, not just the first, so the user lookup, session write and grid
-        /// reload repeat each time.
+        /// Runs after every render, not just the first, so the user lookup and session write repeat
+        /// each time; the grid is loaded on the first render only, so it keeps the rows it saved.
         /// </summary>
         protected override async Task OnAfterRenderAsync(bool firstRender)
         {
@@ -72,9 +72,14 @@ namespace BlazorApp.Pages.Company
             {
                 ShowDialog = true;
             }
-            else
+            else if (firstRender)
             {
                 GridData = AnsprechpartnerController.GetByFirmaID(_firma.ID);
+            }
+            // Shows what the first load found.
+            if (firstRender)
+            {
+                StateHasChanged();
             }
         }
 

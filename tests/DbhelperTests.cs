@@ -51,6 +51,15 @@ namespace BlazorApp.Tests
         }
 
         [Fact]
+        public void ParameterHelper_liest_die_Verbindung_beliebig_oft()
+        {
+            for (int i = 0; i < 300; i++)
+            {
+                Assert.Contains("Database=bwpm_test", new ParameterHelper().GetConnString("BWPMConnection"));
+            }
+        }
+
+        [Fact]
         public void ConvertDataTable_liest_NULL_als_null_und_Spalten_in_jeder_Schreibweise()
         {
             DataTable tabelle = new DataTable();

@@ -55,7 +55,7 @@ namespace BlazorApp.Tests
         /// </summary>
         protected static void Knopf<T>(IRenderedComponent<T> seite, string text) where T : IComponent
         {
-            seite.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+            seite.InvokeAsync(() => seite.FindAll("button").First(b => b.TextContent.Trim() == text).Click()).Wait();
         }
 
         /// <summary>

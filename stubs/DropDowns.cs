@@ -1,8 +1,10 @@
 // Stand-in for Syncfusion.Blazor.DropDowns (not served here): SfListBox and SfDropDownList with their settings,
 // only what this project's pages use.
+using System.Collections;
 using System.Linq.Expressions;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using static Syncfusion.Blazor.StandInFields;
 
 namespace Syncfusion.Blazor.DropDowns;
@@ -14,7 +16,7 @@ public enum SelectionMode { Multiple, Single }
 internal interface IListHost
 {
     void SetFields(string text, string value);
-    void SetSelection(SelectionMode mode, bool showCheckbox);
+    void SetSelection(SelectionMode mode);
 }
 
 /// <summary>Lists the items' Text field; Value holds the chosen items' Value field as text (string[]).</summary>
@@ -29,7 +31,6 @@ public class SfListBox<TValue, TItem> : ComponentBase, IListHost
 
     private string textField = "text", valueField = "value";
     private SelectionMode mode;
-    private bool showCheckbox;
     private List<string> chosen = new();
     private object seen;
 
@@ -40,10 +41,9 @@ public class SfListBox<TValue, TItem> : ComponentBase, IListHost
         StateHasChanged();
     }
 
-    void IListHost.SetSelection(SelectionMode selectionMode, bool checkbox)
+    void IListHost.SetSelection(SelectionMode selectionMode)
     {
         mode = selectionMode;
-        showCheckbox = checkbox;
         StateHasChanged();
     }
 
@@ -51,12 +51,13 @@ public class SfListBox<TValue, TItem> : ComponentBase, IListHost
     {
         if (ReferenceEquals(Value, seen)) return;
         seen = Value;
-        chosen = Texts(Value);
+        chosen = Texts(Value as IEnumerable);
     }
 
-    private async Task Pick(string key)
+    /// <summary>A click chooses only the clicked item; in Multiple mode Ctrl+click adds or removes it.</summary>
+    private async Task Pick(string key, MouseEventArgs e)
     {
-        if (mode == SelectionMode.Single) chosen = new List<string> { key };
+        if (mode == SelectionMode.Single || !e.CtrlKey) chosen = new List<string> { key };
         else if (!chosen.Remove(key)) chosen.Add(key);
         var value = (TValue)FromTexts(chosen, typeof(TValue));
         seen = value;
@@ -83,15 +84,8 @@ public class SfListBox<TValue, TItem> : ComponentBase, IListHost
             b.AddAttribute(10, "data-value", key);
             b.AddAttribute(11, "aria-selected", on ? "true" : "false");
             b.AddAttribute(12, "class", on ? "list-group-item active e-selected" : "list-group-item");
-            b.AddAttribute(13, "onclick", EventCallback.Factory.Create(this, () => Pick(key)));
-            if (showCheckbox)
-            {
-                b.OpenElement(14, "input");
-                b.AddAttribute(15, "type", "checkbox");
-                b.AddAttribute(16, "checked", on);
-                b.AddAttribute(17, "style", "margin-right:.4em");
-                b.CloseElement();
-            }
+            b.AddAttribute(13, "style", on ? "background:#cfe2ff" : null);
+            b.AddAttribute(14, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => Pick(key, e)));
             b.AddContent(18, Text(Get(item, textField)));
             b.CloseElement();
         }
@@ -104,7 +98,7 @@ public class ListBoxSelectionSettings : ComponentBase
     [CascadingParameter] internal IListHost Host { get; set; }
     [Parameter] public SelectionMode Mode { get; set; }
     [Parameter] public bool ShowCheckbox { get; set; }
-    protected override void OnInitialized() => Host?.SetSelection(Mode, ShowCheckbox);
+    protected override void OnInitialized() => Host?.SetSelection(Mode);
 }
 
 public class ListBoxFieldSettings : ComponentBase
@@ -134,7 +128,7 @@ public class SfDropDownList<TValue, TItem> : ComponentBase, IListHost
         StateHasChanged();
     }
 
-    void IListHost.SetSelection(SelectionMode mode, bool showCheckbox) { }
+    void IListHost.SetSelection(SelectionMode mode) { }
 
     private Task Change(ChangeEventArgs e) => ValueChanged.InvokeAsync((TValue)ConvertTo(e.Value?.ToString(), typeof(TValue)));
 

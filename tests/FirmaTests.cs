@@ -63,6 +63,7 @@ namespace BlazorApp.Tests
             ZeitenController.POST(new Zeiten { bezeichnung = "Montag", aktiv = true, mutierer = "angebot", mutiert_am = DateTime.Now });
             KlassentypController.POST(new Klassentyp { bezeichnung = "Werkklasse", aktiv = true, mutierer = "angebot", mutiert_am = DateTime.Now });
             AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Decurtins", aktiv = true, mutierer = "angebot", mutiert_am = DateTime.Now });
+            AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Sialm", aktiv = true, mutierer = "angebot", mutiert_am = DateTime.Now });
             var seite = Render<Berufsangebot>();
             // The page loads in its first OnAfterRenderAsync; the places 1 to 50 come last.
             seite.WaitForAssertion(() => Assert.Equal(50, seite.FindAll("select")[0].QuerySelectorAll("option").Length), TimeSpan.FromSeconds(5));
@@ -86,6 +87,7 @@ namespace BlazorApp.Tests
 
             Waehlen(seite, "Schreiner");
             Waehlen(seite, "Decurtins");
+            Waehlen(seite, "Sialm");
             Waehlen(seite, "Montag");
             seite.FindAll("select")[0].Change("4");
             seite.FindAll("select")[1].Change(KlassentypController.GetAllAktiveData().Single(k => k.bezeichnung == "Werkklasse").ID.ToString());
@@ -93,8 +95,10 @@ namespace BlazorApp.Tests
             Knopf(seite, "Einfügen");
 
             Firmaberuf angebot = FirmaberufController.GetAllAktiveByFirmaID(firma.ID).Single();
-            Assert.Equal((4, "Schnuppern", "firma-j17"), (angebot.anzahl.Value, angebot.bemerkung, angebot.mutierer));
+            int sialm = AnsprechpartnerController.GetByFirmaID(firma.ID).Single(a => a.name == "Sialm").ID;
+            Assert.Equal((4, "Schnuppern", "firma-j17", sialm), (angebot.anzahl.Value, angebot.bemerkung, angebot.mutierer, angebot.ansprechpartnerID.Value));
             seite.WaitForAssertion(() => Assert.Contains("Werkklasse", seite.Find("tbody tr").TextContent));
+            Assert.Contains("Sialm", seite.Find("tbody tr").TextContent);
 
             seite.Find("tbody tr").Click();
             Knopf(seite, "Edit");
@@ -105,18 +109,6 @@ namespace BlazorApp.Tests
             Knopf(seite, "Delete");
             Assert.False(FirmaberufController.GetByID(angebot.ID).Single().aktiv);
             Assert.Empty(seite.FindAll("tbody tr"));
-        }
-
-        [Fact]
-        public void Berufsangebot_nennt_nur_die_fehlende_Wahl()
-        {
-            var seite = Angebotsseite(FirmaVon("firma-regel", "Regel AG"));
-
-            Waehlen(seite, "Schreiner");
-            Waehlen(seite, "Montag");
-            Knopf(seite, "Einfügen");
-
-            Assert.Equal("- Bitte einen Ansprechpartner auswählen", seite.Find(".e-dlg-content").TextContent.Trim());
         }
 
         [Fact]

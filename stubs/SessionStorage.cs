@@ -21,9 +21,7 @@ public class SessionStorageService : ISessionStorageService
     public async Task<T> GetItemAsync<T>(string key)
     {
         string json = await js.InvokeAsync<string>("sessionStorage.getItem", key);
-        if (string.IsNullOrEmpty(json)) return default;
-        try { return JsonSerializer.Deserialize<T>(json); }
-        catch (JsonException) when (typeof(T) == typeof(string)) { return (T)(object)json; } // text stored by others
+        return string.IsNullOrEmpty(json) ? default : JsonSerializer.Deserialize<T>(json);
     }
 
     public async Task SetItemAsync<T>(string key, T data) =>

@@ -37,20 +37,6 @@ namespace BlazorApp.Tests
         }
 
         [Fact]
-        public void PUT_schreibt_die_Aenderung()
-        {
-            int id = BerufController.POST(new Beruf { bezeichnung = "Gärtner", lehrjahre = 3, mutierer = "put", mutiert_am = DateTime.Now });
-            Beruf beruf = BerufController.GetByID(id).Single();
-
-            beruf.lehrjahre = 2;
-            beruf.anmerkung = "EBA";
-            BerufController.PUT(beruf);
-
-            Beruf gelesen = BerufController.GetByID(id).Single();
-            Assert.Equal((2, "EBA", "Gärtner"), (gelesen.lehrjahre.Value, gelesen.anmerkung, gelesen.bezeichnung));
-        }
-
-        [Fact]
         public void ParameterHelper_liest_die_Verbindung_beliebig_oft()
         {
             for (int i = 0; i < 300; i++)

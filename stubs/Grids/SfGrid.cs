@@ -79,7 +79,7 @@ public partial class SfGrid<TValue> : SfGridBase
         rows = DataSource?.ToList() ?? new List<TValue>();
         var key = KeyColumn;
         selected = key == null ? new List<TValue>()
-            : rows.Where(r => selected.Any(s => SameValue(Get(s, key.Field), Get(r, key.Field)))).ToList();
+            : rows.Where(r => selected.Any(s => Equals(Get(s, key.Field), Get(r, key.Field)))).ToList();
     }
 
     protected override async Task OnAfterRenderAsync(bool firstRender)
@@ -126,7 +126,7 @@ public partial class SfGrid<TValue> : SfGridBase
     public Task SetRowData(object key, TValue data)
     {
         var k = KeyColumn;
-        int i = k == null ? -1 : rows.FindIndex(r => SameValue(Get(r, k.Field), key));
+        int i = k == null ? -1 : rows.FindIndex(r => Equals(Get(r, k.Field), key));
         if (i >= 0)
         {
             Replace(rows[i], data, i);
@@ -190,7 +190,7 @@ public partial class SfGrid<TValue> : SfGridBase
     {
         var value = Get(row, c.Field);
         if (!c.IsForeign) return Text(value, c.Format);
-        var item = c.ForeignItems?.Cast<object>().FirstOrDefault(i => SameValue(Get(i, c.ForeignKey), value));
+        var item = c.ForeignItems?.Cast<object>().FirstOrDefault(i => Equals(Get(i, c.ForeignKey), value));
         return item == null ? "" : Text(Get(item, c.ForeignText));
     }
 
@@ -280,7 +280,7 @@ public partial class SfGrid<TValue> : SfGridBase
         if (Events != null) await Events.OnActionBegin.InvokeAsync(args); // handlers set the new ID here
         int i = add ? -1 : rows.IndexOf(original);
         var key = KeyColumn;
-        if (!add && i < 0 && key != null) i = rows.FindIndex(r => SameValue(Get(r, key.Field), Get(args.Data, key.Field)));
+        if (!add && i < 0 && key != null) i = rows.FindIndex(r => Equals(Get(r, key.Field), Get(args.Data, key.Field)));
         if (i >= 0) Replace(rows[i], args.Data, i);
         else rows.Insert(0, args.Data);
         CloseForm();
@@ -320,14 +320,6 @@ public partial class SfGrid<TValue> : SfGridBase
 
     private string HeightStyle => string.IsNullOrEmpty(Height) ? null
         : $"max-height:{(double.TryParse(Height, NumberStyles.Float, CultureInfo.InvariantCulture, out _) ? Height + "px" : Height)};overflow:auto";
-
-    private void DoubleClick(TValue row)
-    {
-        if (EditSettings?.AllowEditing != true || editing) return;
-        selected.Clear();
-        selected.Add(row);
-        BeginEdit(row);
-    }
 
     // ---- the edit form: one field per visible column ----
 

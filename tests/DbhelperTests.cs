@@ -7,7 +7,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// The rules the lists rest on: dbhelper's SQL forms and mapping, POST's new ID, PUT.
+    /// The rules the lists rest on: dbhelper's SQL forms and mapping, POST's new ID.
     /// </summary>
     public class DbhelperTests
     {

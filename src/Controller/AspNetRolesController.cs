@@ -27,7 +27,7 @@ namespace BlazorApp.Controller
         public static List<AspNetRoles> GetByID(int ID)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabledata($"Select * from AspNetRoles where id=" + ID.ToString(), false, true);
+            uu.Get_Tabledata($"Select * from AspNetRoles where id='" + ID.ToString() + "'", false, true);
             return uu.ConvertDataTable<AspNetRoles>(uu.dsdaten.Tables[0]);
         }
         #endregion
@@ -64,7 +64,7 @@ namespace BlazorApp.Controller
         public static void POST(AspNetRoles AspNetRolesdata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetRoles] where id=-1", false, true);
+            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetRoles] where id='-1'", false, true);
             var tabelle = uu.dsdaten.Tables[0];
             var row = tabelle.NewRow();
 

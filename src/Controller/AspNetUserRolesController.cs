@@ -27,7 +27,7 @@ namespace BlazorApp.Controller
         public static List<AspNetUserRoles> GetByID(int ID)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabledata($"Select * from AspNetUserRoles where id=" + ID.ToString(), false, true);
+            uu.Get_Tabledata($"Select * from AspNetUserRoles where userid='" + ID.ToString() + "'", false, true);
             return uu.ConvertDataTable<AspNetUserRoles>(uu.dsdaten.Tables[0]);
         }
         #endregion
@@ -64,7 +64,7 @@ namespace BlazorApp.Controller
         public static void POST(AspNetUserRoles AspNetUserRolesdata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetUserRoles] where id=-1", false, true);
+            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetUserRoles] where userid='-1'", false, true);
             var tabelle = uu.dsdaten.Tables[0];
             var row = tabelle.NewRow();
 
@@ -134,7 +134,7 @@ namespace BlazorApp.Controller
         public static void DELETE(AspNetUserRoles AspNetUserRolesdata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update($"delete from [AspNetUserRoles] where id='{Convert.ToString(AspNetUserRolesdata.UserId)?.Replace("'", "''")}'", false, true);
+            uu.Get_Tabeldata_for_Update($"delete from [AspNetUserRoles] where userid='{Convert.ToString(AspNetUserRolesdata.UserId)?.Replace("'", "''")}'", false, true);
 
         }
         #endregion

@@ -27,7 +27,7 @@ namespace BlazorApp.Controller
         public static List<AspNetUserRolle> GetByID(int ID)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabledata($"Select * from AspNetUserRolle where id=" + ID.ToString(), false, true);
+            uu.Get_Tabledata($"Select * from AspNetUserRolle where id='" + ID.ToString() + "'", false, true);
             return uu.ConvertDataTable<AspNetUserRolle>(uu.dsdaten.Tables[0]);
         }
         #endregion
@@ -64,7 +64,7 @@ namespace BlazorApp.Controller
         public static void POST(AspNetUserRolle AspNetUserRolledata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetUserRolle] where id=-1", false, true);
+            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetUserRolle] where id='-1'", false, true);
             var tabelle = uu.dsdaten.Tables[0];
             var row = tabelle.NewRow();
 
@@ -102,7 +102,7 @@ namespace BlazorApp.Controller
         public static void PUT(AspNetUserRolle AspNetUserRolledata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update("Select top 1 * from [AspNetUserRolle] where id=" + AspNetUserRolledata.Id.ToString(), false, true);
+            uu.Get_Tabeldata_for_Update($"Select top 1 * from [AspNetUserRolle] where id='{Convert.ToString(AspNetUserRolledata.Id)?.Replace("'", "''")}'", false, true);
             var tabelle = uu.dsdaten.Tables[0];
             var row = tabelle.Rows[0];
 
@@ -149,7 +149,7 @@ namespace BlazorApp.Controller
         public static void DELETE(AspNetUserRolle AspNetUserRolledata)
         {
             dbhelper uu = new dbhelper();
-            uu.Get_Tabeldata_for_Update("delete from [AspNetUserRolle] where id=" + AspNetUserRolledata.Id.ToString(), false, true);
+            uu.Get_Tabeldata_for_Update($"delete from [AspNetUserRolle] where id='{Convert.ToString(AspNetUserRolledata.Id)?.Replace("'", "''")}'", false, true);
 
         }
         #endregion

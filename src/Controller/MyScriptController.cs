@@ -18,7 +18,7 @@ namespace BlazorApp.Controller
         public static List<MyScriptGenerator> GetAllData()
         {
             HttpClientHelper hh = new HttpClientHelper();
-            hh.CallService("Optionen", "", "GET");
+            hh.CallService("MyScript", "", "GET");
             // The service reply in daten must be a JSON array of MyScriptGenerator.
             return JsonConvert.DeserializeObject<List<MyScriptGenerator>>(hh.Results.daten);
         }

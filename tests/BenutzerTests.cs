@@ -28,15 +28,22 @@ namespace BlazorApp.Tests
         }
 
         [Fact]
-        public void AspNetUsers_Edit_wird_gespeichert()
+        public void AspNetUsers_Add_und_Edit_werden_gespeichert_ohne_Hash_und_Stempel_zu_zeigen()
         {
             var benutzer = Benutzer("telefon@test.ch", "Firma");
             var seite = Render<AspNetUsers>();
 
+            Assert.DoesNotContain(benutzer.PasswordHash, seite.Markup);
+            Assert.DoesNotContain(benutzer.SecurityStamp, seite.Markup);
+            Assert.Single(seite.FindAll("th"), h => h.TextContent == "Id");
             Zeile(seite, "telefon@test.ch");
             Erfassen(seite, "Edit", ("PhoneNumber", "079 555 11 22"));
 
             Assert.Equal("079 555 11 22", AspNetUsersController.GetAllData().Single(u => u.Id == benutzer.Id).PhoneNumber);
+            Assert.Equal(benutzer.PasswordHash, AspNetUsersController.GetAllData().Single(u => u.Id == benutzer.Id).PasswordHash);
+
+            Erfassen(seite, "Add", ("UserName", "neu@test.ch"), ("Email", "neu@test.ch"));
+            Assert.Single(AspNetUsersController.GetAllData(), u => u.UserName == "neu@test.ch");
         }
 
         [Fact]
@@ -45,12 +52,17 @@ namespace BlazorApp.Tests
             var benutzer = Benutzer("rolle@test.ch", "Lehrer");
             string admin = AspNetRolesController.GetAllData().Single(r => r.Name == "Administrators").Id;
             var seite = Render<AspNetUserRolle>();
+            Assert.DoesNotContain(benutzer.PasswordHash, seite.Markup);
 
             Zeile(seite, "rolle@test.ch");
             Erfassen(seite, "Edit", ("RoleId", admin));
             Assert.Equal(admin, AspNetUserRolesController.GetAllData().Single(r => r.UserId == benutzer.Id).RoleId);
 
             Knopf(seite, "Passwort ändern");
+            Knopf(seite, "OK");
+            Assert.Contains("Passwords must be at least 6 characters.", seite.Find("[role=dialog]").TextContent);
+            Assert.Equal(benutzer.PasswordHash, AspNetUsersController.GetAllData().Single(u => u.Id == benutzer.Id).PasswordHash);
+
             seite.Find("#password").Change("Neu123!x");
             seite.Find("#password1").Change("Anders1!");
             Knopf(seite, "OK");
@@ -60,6 +72,19 @@ namespace BlazorApp.Tests
             Knopf(seite, "OK");
             string hash = AspNetUsersController.GetAllData().Single(u => u.Id == benutzer.Id).PasswordHash;
             Assert.Equal(PasswordVerificationResult.Success, new PasswordHasher<IdentityUser>().VerifyHashedPassword(benutzer, hash, "Neu123!x"));
+        }
+
+        [Fact]
+        public void AspNetUserRoles_POST_und_DELETE_gehen_ueber_die_userid()
+        {
+            var benutzer = Benutzer("zuordnung@test.ch", "Lehrer");
+
+            AspNetUserRolesController.DELETE(new BWPMModels.AspNetUserRoles { UserId = benutzer.Id });
+            Assert.DoesNotContain(AspNetUserRolesController.GetAllData(), r => r.UserId == benutzer.Id);
+
+            string firma = AspNetRolesController.GetAllData().Single(r => r.Name == "Firma").Id;
+            AspNetUserRolesController.POST(new BWPMModels.AspNetUserRoles { UserId = benutzer.Id, RoleId = firma });
+            Assert.Equal(firma, AspNetUserRolesController.GetAllData().Single(r => r.UserId == benutzer.Id).RoleId);
         }
 
         [Fact]

@@ -87,5 +87,25 @@ namespace BlazorApp.Tests
             Assert.Equal(("18-21", 1, true, "tester"), (abend.beschreibung, abend.reihenfolge.Value, abend.oeffentlich.Value, abend.mutierer));
             Assert.Equal(2, zeiten.Single(z => z.bezeichnung == "Vormittag").reihenfolge);
         }
+
+        [Fact]
+        public void Zeiten_nummeriert_Seite_zwei_weiter_und_sucht_eine_ausgefilterte_Zeile_nicht_endlos()
+        {
+            for (int i = 1; i <= 13; i++)
+            {
+                ZeitenController.POST(new BWPMModels.Zeiten { bezeichnung = "Block " + i, aktiv = true, mutierer = "block", mutiert_am = DateTime.Now });
+            }
+            var seite = Render<Zeitenlist>();
+
+            Knopf(seite, "2");
+            seite.Find("tbody tr").Click();
+            string gewaehlt = seite.Find("tbody tr td").TextContent.Trim();
+            Erfassen(seite, "Edit", ("beschreibung", "zweite Seite"));
+            Assert.True(ZeitenController.GetAllData().Single(z => z.ID.ToString() == gewaehlt).reihenfolge > 12);
+
+            seite.Find("[name=filter_bezeichnung]").Input("zzqq");
+            Assert.True(Task.Run(() => Erfassen(seite, "Add", ("bezeichnung", "Ausgefiltert"))).Wait(TimeSpan.FromSeconds(10)));
+            Assert.Single(ZeitenController.GetAllData(), z => z.bezeichnung == "Ausgefiltert");
+        }
     }
 }

@@ -45,6 +45,8 @@ public class GridPageSettings : GridPart
     [Parameter] public int PageCount { get; set; } = 8;
     /// <summary>true (or a list of sizes) shows a choice of page sizes.</summary>
     [Parameter] public object PageSizes { get; set; }
+    /// <summary>The page shown, from 1.</summary>
+    public int CurrentPage { get; internal set; } = 1;
     internal void ChangeSize(int size) => PageSize = size;
 }
 

@@ -172,6 +172,7 @@ public partial class SfGrid<TValue> : SfGridBase
         total = all.Count;
         if (!AllowPaging) return all;
         page = Math.Clamp(page, 1, PageTotal(total));
+        PageSettings.CurrentPage = page;
         return all.Skip((page - 1) * Size).Take(Size).ToList();
     }
 

@@ -120,7 +120,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                     columns.AddAttribute(72, "HeaderText", "Passwordhash");
                     columns.AddAttribute(73, "Width", "100");
                     columns.AddAttribute(74, "AllowEditing", false);
-                    columns.AddAttribute(75, "Visible", true);
+                    columns.AddAttribute(75, "Visible", false);
                     columns.CloseComponent();
 
                     columns.OpenComponent<GridColumn>(76);
@@ -301,7 +301,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             IsVisible = false;
         }
 
-        void SavePasswort()
+        async Task SavePasswort()
         {
             if (newpassword != newpassword1)
             {
@@ -313,6 +313,16 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             Microsoft.AspNetCore.Identity.IdentityUser User = new Microsoft.AspNetCore.Identity.IdentityUser();
             User.Id = Gridid;
             var Result = this._UserManager.FindByIdAsync(Gridid);
+            // The new password must pass Identity's password rules, as at registration.
+            foreach (IPasswordValidator<IdentityUser> validator in this._UserManager.PasswordValidators)
+            {
+                IdentityResult pruefung = await validator.ValidateAsync(this._UserManager, User, newpassword);
+                if (!pruefung.Succeeded)
+                {
+                    ErrorMsg = string.Join(" ", pruefung.Errors.Select(e => e.Description));
+                    return;
+                }
+            }
             String NewPasswordHash = this._UserManager.PasswordHasher.HashPassword(User, newpassword);
 
             BWPMModels.AspNetUsers OneUser = new BWPMModels.AspNetUsers();
@@ -385,7 +395,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             {
                 var authState = await authenticationStateTask;
 
-                var userdaten = authState.User.Claims.FirstOrDefault().Value;
+                var userdaten = authState.User.Claims.FirstOrDefault()?.Value;
                 var user = authState.User;
 
 

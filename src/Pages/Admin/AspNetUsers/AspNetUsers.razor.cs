@@ -68,14 +68,14 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                     columnsBuilder.AddAttribute(5, "Width", "60");
                     columnsBuilder.CloseComponent();
 
-                    AddColumn(columnsBuilder, "Id", "Id");
+                    AddColumn(columnsBuilder, "Id", "Id", false, false);
                     AddColumn(columnsBuilder, "UserName", "Username");
                     AddColumn(columnsBuilder, "NormalizedUserName", "Normalizedusername");
                     AddColumn(columnsBuilder, "Email", "Email");
                     AddColumn(columnsBuilder, "NormalizedEmail", "Normalizedemail");
                     AddColumn(columnsBuilder, "EmailConfirmed", "Emailconfirmed", true);
-                    AddColumn(columnsBuilder, "PasswordHash", "Passwordhash");
-                    AddColumn(columnsBuilder, "SecurityStamp", "Securitystamp");
+                    AddColumn(columnsBuilder, "PasswordHash", "Passwordhash", false, false);
+                    AddColumn(columnsBuilder, "SecurityStamp", "Securitystamp", false, false);
                     AddColumn(columnsBuilder, "ConcurrencyStamp", "Concurrencystamp");
                     AddColumn(columnsBuilder, "PhoneNumber", "Phonenumber");
                     AddColumn(columnsBuilder, "PhoneNumberConfirmed", "Phonenumberconfirmed", true);
@@ -92,13 +92,13 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             builder.CloseElement();
         }
 
-        private static void AddColumn(RenderTreeBuilder builder, string field, string headerText, bool displayAsCheckBox = false)
+        private static void AddColumn(RenderTreeBuilder builder, string field, string headerText, bool displayAsCheckBox = false, bool visible = true)
         {
             builder.OpenComponent<GridColumn>(0);
             builder.AddAttribute(1, "Field", field);
             builder.AddAttribute(2, "HeaderText", headerText);
             builder.AddAttribute(3, "Width", "100");
-            builder.AddAttribute(4, "Visible", true);
+            builder.AddAttribute(4, "Visible", visible);
             if (displayAsCheckBox)
             {
                 builder.AddAttribute(5, "DisplayAsCheckBox", true);
@@ -125,12 +125,12 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                 var user = authState.User;
                 if (user.Identity.IsAuthenticated)
                 {
-                    string Myvalue = authState.User.Claims.FirstOrDefault().Value;
+                    string Myvalue = authState.User.Claims.FirstOrDefault()?.Value;
                     await sessionStorage.SetItemAsync("UserID", Myvalue);
                 }
                 else
                 {
-                    string Myvalue = authState.User.Claims.FirstOrDefault().Value;
+                    string Myvalue = authState.User.Claims.FirstOrDefault()?.Value;
                     await sessionStorage.SetItemAsync("UserID", Myvalue);
                 }
             }
@@ -145,6 +145,12 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                 if (Args.Action != "Add")
                 {
                     AspNetUsersController.PUT(Args.Data);
+                }
+                else
+                {
+                    // A new user's key is made here, as Identity makes it: a Guid as text.
+                    Args.Data.Id = Guid.NewGuid().ToString();
+                    AspNetUsersController.POST(Args.Data);
                 }
             }
         }
@@ -198,7 +204,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                 {
                     if (page >= PageCount)
                     {
-                        page = 0;
+                        break;
                     }
                     await this.Grid.GoToPage(page + 1);
                 }

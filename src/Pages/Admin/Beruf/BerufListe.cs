@@ -348,13 +348,10 @@ namespace BlazorApp.Pages.Admin.Beruf
                 }
                 if (ContinuePaging)
                 {
-                    // if page is last page ==> next page = 1
+                    // if page is last page ==> the search ends
                     if (p >= PageCount)
                     {
-                        // Setting p to 0 sends GoToPage to page 1, and the loop's p++ then makes p
-                        // 1 again. The scan wraps back to the first page instead of leaving the
-                        // loop.
-                        p = 0;
+                        break;
                     }
                     await Grid.GoToPage(p + 1);
                 }

@@ -172,7 +172,7 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
             if (userid == null)
             {
                 AuthenticationState authState = await authenticationStateTask;
-                string claimValue = authState.User.Claims.FirstOrDefault().Value;
+                string claimValue = authState.User.Claims.FirstOrDefault()?.Value;
                 ClaimsPrincipal user = authState.User;
                 if (user.Identity.IsAuthenticated)
                 {
@@ -202,7 +202,7 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
                 }
                 else
                 {
-                    Args.Data.mutierer = userid.ToString();
+                    Args.Data.mutierer = userid?.ToString();
                     Args.Data.mutiert_am = DateTime.Now;
                     KlassentypController.PUT(Args.Data);
                 }
@@ -250,7 +250,7 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
                 {
                     if (i >= PageCount)
                     {
-                        i = 0;
+                        break;
                     }
                     await Grid.GoToPage(i + 1);
                 }

@@ -164,7 +164,7 @@ namespace BlazorApp.Pages.Admin.Optionen
             if (userid == null)
             {
                 var authState = await authenticationStateTask;
-                var userid2 = authState.User.Claims.FirstOrDefault().Value;
+                var userid2 = authState.User.Claims.FirstOrDefault()?.Value;
                 var user = authState.User;
 
                 if (user.Identity.IsAuthenticated)
@@ -199,7 +199,7 @@ namespace BlazorApp.Pages.Admin.Optionen
                 }
                 else
                 {
-                    Args.Data.mutierer = userid.ToString();
+                    Args.Data.mutierer = userid?.ToString();
                     Args.Data.mutiert_am = DateTime.Now;
 
                     OptionenController.PUT(Args.Data);
@@ -254,7 +254,7 @@ namespace BlazorApp.Pages.Admin.Optionen
                 }
                 if (ContinuePaging)
                 {
-                    if (i >= PageCount) i = 0;
+                    if (i >= PageCount) break;
                     await Grid.GoToPage(i + 1);
                 }
                 else

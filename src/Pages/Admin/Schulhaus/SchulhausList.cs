@@ -213,7 +213,7 @@ namespace BlazorApp.Pages.Admin.Schulhaus
                 }
                 else
                 {
-                    Args.Data.mutierer = userid.ToString();
+                    Args.Data.mutierer = userid?.ToString();
                     Args.Data.mutiert_am = System.DateTime.Now;
                     SchulhausController.PUT(Args.Data);
                 }
@@ -272,10 +272,10 @@ namespace BlazorApp.Pages.Admin.Schulhaus
                 }
                 if (ContinuePaging)
                 {
-                    // After the last page, paging wraps back to page 1.
+                    // After the last page the search ends.
                     if (i >= PageCount)
                     {
-                        i = 0;
+                        break;
                     }
                     await this.Grid.GoToPage(i + 1);
                 }

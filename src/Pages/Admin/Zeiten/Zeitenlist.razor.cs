@@ -195,7 +195,7 @@ namespace BlazorApp.Pages.Admin.Zeiten
                 // When no ID is cached in session storage, the value of the first claim is stored,
                 // whether or not the user is authenticated.
                 AuthenticationState authstate = await authenticationStateTask;
-                  string displayname = authstate.User.Claims.FirstOrDefault().Value;
+                  string displayname = authstate.User.Claims.FirstOrDefault()?.Value;
                   var user = authstate.User;
 
                   if (user.Identity.IsAuthenticated)
@@ -242,7 +242,7 @@ namespace BlazorApp.Pages.Admin.Zeiten
                 {
                     // Edits update only the editor stamp and the modification time. erstellt_am is
                     // left as it is.
-                    Args.Data.mutierer = userid.ToString();
+                    Args.Data.mutierer = userid?.ToString();
                     Args.Data.mutiert_am = DateTime.Now;
                     ZeitenController.PUT(Args.Data);
 
@@ -257,15 +257,15 @@ namespace BlazorApp.Pages.Admin.Zeiten
             if (Args.RequestType == Action.Refresh)
             {
 
-                // Only the records of the current view are renumbered, so reihenfolge starts at 1
-                // again for whatever page and sort order is shown.
+                // Only the records of the current view are renumbered, in the order shown; a
+                // later page goes on from the rows of the pages before it.
                 List<BWPMModels.Zeiten> datas = await Grid.GetCurrentViewRecords();
 
-                int zaehler = 1;
+                int zaehler = (Grid.PageSettings.CurrentPage - 1) * Grid.PageSettings.PageSize + 1;
                 foreach (BWPMModels.Zeiten orderrow in datas)
                 {
-                    // Each row's sequence number is its 1-based position in the view, written back
-                    // with PUT one row at a time.
+                    // Each row's sequence number is its 1-based position in the whole view, written
+                    // back with PUT one row at a time.
                     orderrow.reihenfolge = zaehler;
                     ZeitenController.PUT(orderrow);
                     zaehler = zaehler + 1;
@@ -313,8 +313,7 @@ namespace BlazorApp.Pages.Admin.Zeiten
             await Grid.GoToPage(1);
 
             // Pages through the grid one page at a time until the row whose ID equals Value
-            // appears. After the last page it wraps back to page 1, so the search continues until
-            // that row is found.
+            // appears. After the last page the search ends, for a row that no page shows.
             for (int i = 1; i <= pageCount; i++)
             {
                 List<BWPMModels.Zeiten> waitings = await Grid.GetCurrentViewRecords();
@@ -344,7 +343,7 @@ namespace BlazorApp.Pages.Admin.Zeiten
                 {
                     if (i >= pageCount)
                     {
-                        i = 0;
+                        break;
 
                     }
                     await Grid.GoToPage(i + 1);

@@ -1,6 +1,8 @@
 using BlazorApp.Controller;
 using BlazorApp.Pages.Company;
 using Bunit;
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.DependencyInjection;
 using BWPMModels;
 using Xunit;
 
@@ -78,8 +80,13 @@ namespace BlazorApp.Tests
         [Fact]
         public void Berufsangebot_fuegt_ein_aendert_und_loescht_ein_Angebot()
         {
+            Firma fremde = FirmaVon("firma-fremd", "Fremd AG");
+            FirmaberufController.POST(new Firmaberuf { firmaID = fremde.ID, anzahl = 9, bemerkung = "Fremdes Angebot", aktiv = true, mutierer = "firma-fremd", mutiert_am = DateTime.Now });
+            // The browser's session storage names the other firm.
+            JSInterop.Setup<string>("sessionStorage.getItem", "FirmaID").SetResult("\"" + fremde.ID + "\"");
             Firma firma = FirmaVon("firma-j17", "Caduff AG");
             var seite = Angebotsseite(firma);
+            Assert.DoesNotContain("Fremdes Angebot", seite.Markup);
 
             Knopf(seite, "Einfügen");
             Assert.Contains("Bitte einen Beruf auswählen", seite.Find("[role=dialog]").TextContent);
@@ -112,8 +119,14 @@ namespace BlazorApp.Tests
         }
 
         [Fact]
-        public void Test_speichert_das_Formular_des_festen_Benutzers()
+        public void Test_speichert_das_Formular_des_festen_Benutzers_nur_fuer_Administratoren()
         {
+            Anmeldung.SetRoles("Firma");
+            Services.GetRequiredService<NavigationManager>().NavigateTo("/Company/Test");
+            var app = Render<App>();
+            Assert.Contains("anmelden", app.Markup);
+            Assert.Empty(app.FindAll("#namez1"));
+
             var seite = Render<Test>();
 
             seite.Find("#namez1").Change("Testfirma");

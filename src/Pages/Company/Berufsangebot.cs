@@ -356,6 +356,13 @@ namespace BlazorApp.Pages.Company
                 zeiten.Add(Z1);
             }
             string test = await sessionStorage.GetItemAsync<string>("FirmaID");
+            // Only a firm of the signed-in user counts: session storage is the browser's, where it can be changed.
+            AuthenticationState authState = await authenticationStateTask;
+            Firmendaten = BlazorApp.Controller.FirmaController.GetByUserID(authState.User.Claims.FirstOrDefault()?.Value);
+            if (!Firmendaten.Any(f => f.ID.ToString() == test))
+            {
+                test = Firmendaten.First().ID.ToString();
+            }
             firmaid = test;
             get_ansprechaprtner(firmaid);
 
@@ -371,17 +378,17 @@ namespace BlazorApp.Pages.Company
             }
 
             userid = await sessionStorage.GetItemAsync<string>("UserID");
-            if (userid == null)
+            AuthenticationState authState = await authenticationStateTask;
+            // Only the signed-in user's own id counts, as for the firm in OnInitializedAsync.
+            if (userid != authState.User.Claims.FirstOrDefault()?.Value)
             {
-                AuthenticationState authState = await authenticationStateTask;
-                userid = authState.User.Claims.FirstOrDefault().Value;
+                userid = authState.User.Claims.FirstOrDefault()?.Value;
             }
 
             firmaid = await sessionStorage.GetItemAsync<string>("FirmaID");
-            //write session to variable if firmaid not in Session
-            if (firmaid == null)
+            //write session to variable if firmaid not in Session or not a firm of the user
+            if (!Firmendaten.Any(f => f.ID.ToString() == firmaid))
             {
-                Firmendaten = BlazorApp.Controller.FirmaController.GetByUserID(userid);
                 firmaid = Firmendaten.First().ID.ToString();
 
             }

@@ -178,11 +178,10 @@ namespace BlazorApp.Pages.Company
                 if (ContinuePaging == true)
                 {
 
-                    // After the last page the loop index wraps to 0 and paging restarts at page 1,
-                    // so the search keeps going until the ID is found.
+                    // After the last page the search ends.
                     if (i >= PageCount)
                     {
-                        i = 0;
+                        break;
                     }
                     await Grid.GoToPage(i + 1);
                 }

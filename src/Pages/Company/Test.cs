@@ -17,6 +17,7 @@ using Syncfusion.Blazor.Popups;
 namespace BlazorApp.Pages.Company
 {
     [Route("/Company/Test")]
+    [Microsoft.AspNetCore.Authorization.Authorize(Roles = "Administrators")]
     public class Test : ListBase
     {
         public List<BWPMModels.Firma> Firmendaten { get; set; }
@@ -216,7 +217,7 @@ namespace BlazorApp.Pages.Company
             }
             if (typeOf != null)
             {
-                builder.AddAttribute(10, "typeof", typeOf);
+                builder.AddAttribute(10, "type", typeOf);
             }
             builder.AddAttribute(11, "Value", value);
             builder.AddAttribute(12, "ValueChanged", EventCallback.Factory.Create<string>(this, setValue));

@@ -175,7 +175,7 @@ namespace BlazorApp.Shared
             builder.AddAttribute(13, "TextProperty", "Text");
             builder.AddAttribute(14, "ValueProperty", "Value");
             builder.AddAttribute(15, "Data", themes);
-            builder.AddAttribute(16, "Value", (object)ThemeState.CurrentTheme);
+            builder.AddAttribute(16, "Value", ThemeState.CurrentTheme);
             builder.AddAttribute(17, "Change", EventCallback.Factory.Create<object>(this, ChangeTheme));
             builder.CloseComponent();
             builder.CloseElement();

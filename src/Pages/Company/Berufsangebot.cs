@@ -582,11 +582,9 @@ namespace BlazorApp.Pages.Company
             if (Args.RequestType == Syncfusion.Blazor.Grids.Action.Save)
             {
                 await Grid.SetRowData(Args.Data.ID, Args.Data);
-                double startvalue = 0;
                 Value = Args.Data.ID;
-                double returnwert = await DataHandler();
-                startvalue = returnwert;
-                await Grid.SelectRow(startvalue);
+                double rowIndex = await DataHandler();
+                await Grid.SelectRow(rowIndex);
             }
         }
         public async void RowDataBoundHandler(BeforeDataBoundArgs<Firmaberuf> args)
@@ -604,9 +602,7 @@ namespace BlazorApp.Pages.Company
             await this.Grid.GoToPage(1);
             for (i = 1; i <= PageCount; i++)
             {
-                List<Firmaberuf> CurrentViewData;
-                var returnwert = await this.Grid.GetCurrentViewRecords();
-                CurrentViewData = returnwert;
+                List<Firmaberuf> CurrentViewData = await this.Grid.GetCurrentViewRecords();
                 for (int x = 0; x < this.Grid.PageSettings.PageSize; x++)
                 {
                     if (x < CurrentViewData.Count)

@@ -11,7 +11,6 @@ using Syncfusion.Blazor.Buttons;
 using Syncfusion.Blazor.Popups;
 using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor.Grids;
-using Syncfusion.Blazor.DropDowns;
 using Syncfusion.Blazor;
 using BlazorApp.Controller;
 using Syncfusion.Blazor.Navigations;

@@ -125,11 +125,9 @@ namespace BlazorApp.Pages.Company
             {
 
                 await this.Grid.SetRowData(Args.Data.ID, Args.Data);
-                var j = 0.0;
                 Value = Args.Data.ID;
-                double i = await DataHandler();
-                j = i;
-                await this.Grid.SelectRow(j);
+                double rowIndex = await DataHandler();
+                await this.Grid.SelectRow(rowIndex);
             }
         }
 

@@ -40,7 +40,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             {
                 gridContent.OpenComponent<GridPageSettings>(14);
                 gridContent.AddAttribute(15, "PageCount", 5);
-                gridContent.AddAttribute(16, "PageSizes", (object)true);
+                gridContent.AddAttribute(16, "PageSizes", true);
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<GridEditSettings>(17);
@@ -439,9 +439,6 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
         public async Task OnCompletedHandler(ActionEventArgs<BWPMModels.AspNetUserRolle> Args)
         {
 
-
-
-            Syncfusion.Blazor.Grids.Action SaveType = Args.RequestType;
 
 
         }

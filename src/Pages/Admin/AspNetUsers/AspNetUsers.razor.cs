@@ -161,19 +161,16 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             {
                 await this.Grid.SetRowData(Args.Data.Id, Args.Data);
                 
-                double Row = 0;
                 // Remember which record to look for across the grid pages
                 Value = Args.Data.Id;
                 double row = await this.DataHandler();
-                Row = row;
                 // Highlight the GridRow Number to identify the updated row
-                await Grid.SelectRow(Row);
+                await Grid.SelectRow(row);
             }
         }
 
         public async void RowDataBoundHandler(BeforeDataBoundArgs<BWPMModels.AspNetUsers> args)
         {
-            var Computed = Initial;
             Initial = false;
         }
 
@@ -184,7 +181,6 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
         {
             int PageCount = (GridData.Count() / (Grid.PageSettings.PageSize)) + 1;
             ContinuePaging = true;
-            int NextPageNum = 1;
             this.Grid.Refresh();
             await this.Grid.GoToPage(1);
             for (int page = 1; page <= PageCount; page++)

@@ -71,7 +71,7 @@ namespace BlazorApp.Pages.Admin.Beruf
             {
                 gridBuilder.OpenComponent<GridPageSettings>(13);
                 gridBuilder.AddAttribute(14, "PageCount", 5);
-                gridBuilder.AddAttribute(15, "PageSizes", (object)true);
+                gridBuilder.AddAttribute(15, "PageSizes", true);
                 gridBuilder.CloseComponent();
 
                 gridBuilder.OpenComponent<GridEditSettings>(16);
@@ -283,13 +283,11 @@ namespace BlazorApp.Pages.Admin.Beruf
                 // OnBeginHandler must already have written the ID returned by POST into Args.Data
                 // before this runs.
                 await Grid.SetRowData(Args.Data.ID, Args.Data);
-                double foundInd = 0;
 
                 Value = Args.Data.ID;
                 // DataHandler returns with the grid left on the page that holds the saved row. The
                 // index it returns is relative to that page.
-                double another = await DataHandler();
-                foundInd = another;
+                double foundInd = await DataHandler();
 
                 // SelectRow takes a page-relative index, which is why it must run after
                 // DataHandler has finished paging.

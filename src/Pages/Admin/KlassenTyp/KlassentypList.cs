@@ -71,7 +71,7 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
         {
             builder.OpenComponent<GridPageSettings>(0);
             builder.AddAttribute(1, "PageCount", 5);
-            builder.AddAttribute(2, "PageSizes", (object)true);
+            builder.AddAttribute(2, "PageSizes", true);
             builder.CloseComponent();
 
             builder.OpenComponent<GridEditSettings>(3);

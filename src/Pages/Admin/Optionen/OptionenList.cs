@@ -53,7 +53,7 @@ namespace BlazorApp.Pages.Admin.Optionen
             {
                 gridContent.OpenComponent<GridPageSettings>(13);
                 gridContent.AddAttribute(14, "PageCount", 5);
-                gridContent.AddAttribute(15, "PageSizes", (object)true);
+                gridContent.AddAttribute(15, "PageSizes", true);
                 gridContent.CloseComponent();
 
                 gridContent.OpenComponent<GridEditSettings>(16);
@@ -192,8 +192,7 @@ namespace BlazorApp.Pages.Admin.Optionen
                     Args.Data.mutiert_am = DateTime.Now;
                     Args.Data.aktiv = true;
 
-                    int Myid = OptionenController.POST(Args.Data);
-                    Args.Data.ID = Myid;
+                    Args.Data.ID = OptionenController.POST(Args.Data);
                     Value = Args.Data.ID;
 
                 }
@@ -214,18 +213,15 @@ namespace BlazorApp.Pages.Admin.Optionen
             if (Args.RequestType == Syncfusion.Blazor.Grids.Action.Save)
             {
                 await Grid.SetRowData(Args.Data.ID, Args.Data);
-                double selr = 0;
                 Value = Args.Data.ID;
-                var p = await DataHandler();
-                selr = p;
-                await Grid.SelectRow(selr);
+                double rowIndex = await DataHandler();
+                await Grid.SelectRow(rowIndex);
 
             }
         }
 
         public async void RowDataBoundHandler(BeforeDataBoundArgs<BWPMModels.Optionen> args)
         {
-            var initial = Initial;
             Initial = false;
         }
 
@@ -238,8 +234,7 @@ namespace BlazorApp.Pages.Admin.Optionen
             await Grid.GoToPage(1);
             for (int i = 1; i <= PageCount; i++)
             {
-                System.Collections.Generic.List<BWPMModels.Optionen> viewrecords =
-                    await Grid.GetCurrentViewRecords();
+                List<BWPMModels.Optionen> viewrecords = await Grid.GetCurrentViewRecords();
                 for (int j = 0; j < Grid.PageSettings.PageSize; j++)
                 {
                     if (j < viewrecords.Count)

@@ -77,7 +77,7 @@ namespace BlazorApp.Pages.Admin.Schulhaus
             builder.OpenComponent<GridPageSettings>(0);
             builder.AddAttribute(1, "PageCount", 5);
             // true shows the page size selector with its default choices.
-            builder.AddAttribute(2, "PageSizes", (object)true);
+            builder.AddAttribute(2, "PageSizes", true);
             builder.CloseComponent();
 
             builder.OpenComponent<GridEditSettings>(3);
@@ -227,13 +227,11 @@ namespace BlazorApp.Pages.Admin.Schulhaus
             {
                 // Updates the displayed row, matched on the primary key ID, with the saved values.
                 await this.Grid.SetRowData(Args.Data.ID, Args.Data);
-                double num = (double)0;
                 // Value is set here as well as on add, so edited rows are also located and
                 // selected after saving.
                 Value = Args.Data.ID;
-                double num1 = await this.DataHandler();
-                num = num1;
-                await this.Grid.SelectRow(num, null);
+                double rowIndex = await this.DataHandler();
+                await this.Grid.SelectRow(rowIndex);
             }
         }
 

@@ -155,7 +155,7 @@ namespace BlazorApp.Pages.Admin.Zeiten
                     columns.AddAttribute(51, "Visible", true);
                     columns.AddAttribute(52, "DisplayAsCheckBox", true);
                     // New rows default to public.
-                    columns.AddAttribute(53, "DefaultValue", (object)true);
+                    columns.AddAttribute(53, "DefaultValue", true);
                     columns.CloseComponent();
 
                     columns.OpenComponent<GridColumn>(54);
@@ -279,11 +279,9 @@ namespace BlazorApp.Pages.Admin.Zeiten
                 // before the search, so the row can be found by its ID.
                 await Grid.SetRowData(Args.Data.ID, Args.Data);
 
-                double pagerow = 0;
                 // Value is set again here because the Edit path in OnBeginHandler does not set it.
                 Value = Args.Data.ID;
-                double X = await DataHandler();
-                pagerow = X;
+                double pagerow = await DataHandler();
 
                 await Grid.SelectRow(pagerow);
             }
@@ -303,7 +301,6 @@ namespace BlazorApp.Pages.Admin.Zeiten
             // + 1 = 3 pages, and 24 rows also give 3.
             int pageCount = (GridData.Count / Grid.PageSettings.PageSize) + 1;
             ContinuePaging = true;
-            int n = 1;
 
 
             // The grid is refreshed and reset to page 1 so that the search always starts from the

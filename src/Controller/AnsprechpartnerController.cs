@@ -100,7 +100,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Ansprechpartnerdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             // The row only reaches the database once Update_Tabeldata runs.
@@ -133,7 +133,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Ansprechpartnerdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             // Writes back the changed columns of the loaded row.

@@ -95,7 +95,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Firmadata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.dsdaten.Tables[0].Rows.Add(dr);
@@ -126,7 +126,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Firmadata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.Update_Tabeldata();

@@ -78,7 +78,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Firmaberufdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.dsdaten.Tables[0].Rows.Add(dr);
@@ -109,7 +109,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Firmaberufdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.Update_Tabeldata();

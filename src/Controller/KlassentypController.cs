@@ -77,7 +77,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Klassentypdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.dsdaten.Tables[0].Rows.Add(dr);
@@ -108,7 +108,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Klassentypdata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.Update_Tabeldata();

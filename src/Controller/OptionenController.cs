@@ -70,7 +70,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Optionendata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.dsdaten.Tables[0].Rows.Add(dr);
@@ -101,7 +101,7 @@ namespace BlazorApp.Controller
                         dr[f.Name] = f.GetValue(Optionendata, null);
                     }
                 }
-                catch (Exception e){string test=e.Message;}
+                catch (Exception e){string Fehler=e.Message;}
 
             });
             dh.Update_Tabeldata();

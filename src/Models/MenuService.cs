@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace BlazorApp.Models
 {
     /// <summary>
-    /// The role menus that MainLayout shows: MenuAdmin for Administrators, MenuComapny for Firma.
+    /// The role menus that MainLayout shows: MenuAdmin for Administrators, MenuCompany for Firma.
     /// </summary>
     public class MenuService
     {
@@ -32,7 +32,7 @@ namespace BlazorApp.Models
             }
         };
 
-        public IEnumerable<MenuItem> MenuComapny { get; } = new List<MenuItem>
+        public IEnumerable<MenuItem> MenuCompany { get; } = new List<MenuItem>
         {
             new MenuItem { Name = "Firma", Path = "/Company/Company", Icon = "business" },
             new MenuItem { Name = "Ansprechpartner", Path = "/Company/CompanyContact", Icon = "person" },

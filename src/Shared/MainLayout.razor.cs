@@ -326,7 +326,7 @@ namespace BlazorApp.Shared
                             }
                         }
             AdminMenu = MenuService.MenuAdmin;
-            CompanyMenu = MenuService.MenuComapny;
+            CompanyMenu = MenuService.MenuCompany;
              // This sets the culture only on the thread running this call.
              Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
         }

@@ -355,16 +355,16 @@ namespace BlazorApp.Pages.Company
                 Z1.bezeichnung = Z.bezeichnung;
                 zeiten.Add(Z1);
             }
-            string test = await sessionStorage.GetItemAsync<string>("FirmaID");
+            string sessionFirmaid = await sessionStorage.GetItemAsync<string>("FirmaID");
             // Only a firm of the signed-in user counts: session storage is the browser's, where it can be changed.
             AuthenticationState authState = await authenticationStateTask;
             Firmendaten = BlazorApp.Controller.FirmaController.GetByUserID(authState.User.Claims.FirstOrDefault()?.Value);
-            if (!Firmendaten.Any(f => f.ID.ToString() == test))
+            if (!Firmendaten.Any(f => f.ID.ToString() == sessionFirmaid))
             {
-                test = Firmendaten.First().ID.ToString();
+                sessionFirmaid = Firmendaten.First().ID.ToString();
             }
-            firmaid = test;
-            get_ansprechaprtner(firmaid);
+            firmaid = sessionFirmaid;
+            get_ansprechpartner(firmaid);
 
 
         }
@@ -396,7 +396,7 @@ namespace BlazorApp.Pages.Company
             try
             {
                 GridData = BlazorApp.Controller.FirmaberufController.GetAllAktiveByFirmaID(Convert.ToInt32(firmaid));
-                get_ansprechaprtner(firmaid);
+                get_ansprechpartner(firmaid);
             }
             catch
             {
@@ -429,7 +429,7 @@ namespace BlazorApp.Pages.Company
         /// Möchte man weitera Spalten behilden, fügt man sie hier wie bei Ansprechpartner hinzu 
         /// </summary>
         /// <param name="firmaid"></param>
-        private void get_ansprechaprtner(string firmaid)
+        private void get_ansprechpartner(string firmaid)
         {
             if (firmaid == "")
             {

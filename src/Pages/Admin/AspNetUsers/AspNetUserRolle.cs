@@ -395,19 +395,19 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
             {
                 var authState = await authenticationStateTask;
 
-                var userdaten = authState.User.Claims.FirstOrDefault()?.Value;
+                var claimValue = authState.User.Claims.FirstOrDefault()?.Value;
                 var user = authState.User;
 
 
 
                 if (user.Identity.IsAuthenticated)
                 {
-                    await this.sessionStorage.SetItemAsync<string>("UserID", userdaten);
+                    await this.sessionStorage.SetItemAsync<string>("UserID", claimValue);
                 }
                 else
                 {
 
-                    await this.sessionStorage.SetItemAsync<string>("UserID", userdaten);
+                    await this.sessionStorage.SetItemAsync<string>("UserID", claimValue);
 
                 }
             }

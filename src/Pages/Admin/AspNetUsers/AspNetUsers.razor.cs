@@ -125,13 +125,13 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
                 var user = authState.User;
                 if (user.Identity.IsAuthenticated)
                 {
-                    string Myvalue = authState.User.Claims.FirstOrDefault()?.Value;
-                    await sessionStorage.SetItemAsync("UserID", Myvalue);
+                    string claimValue = authState.User.Claims.FirstOrDefault()?.Value;
+                    await sessionStorage.SetItemAsync("UserID", claimValue);
                 }
                 else
                 {
-                    string Myvalue = authState.User.Claims.FirstOrDefault()?.Value;
-                    await sessionStorage.SetItemAsync("UserID", Myvalue);
+                    string claimValue = authState.User.Claims.FirstOrDefault()?.Value;
+                    await sessionStorage.SetItemAsync("UserID", claimValue);
                 }
             }
         }

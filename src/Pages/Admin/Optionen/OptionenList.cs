@@ -164,18 +164,18 @@ namespace BlazorApp.Pages.Admin.Optionen
             if (userid == null)
             {
                 var authState = await authenticationStateTask;
-                var userid2 = authState.User.Claims.FirstOrDefault()?.Value;
+                var claimValue = authState.User.Claims.FirstOrDefault()?.Value;
                 var user = authState.User;
 
                 if (user.Identity.IsAuthenticated)
                 {
-                    await sessionStorage.SetItemAsync<string>("UserID", userid2);
+                    await sessionStorage.SetItemAsync<string>("UserID", claimValue);
                 }else
                 {
-                    await sessionStorage.SetItemAsync<string>("UserID", userid2);
+                    await sessionStorage.SetItemAsync<string>("UserID", claimValue);
                 }
                 // The stored id is the one the save handlers stamp, from this render on.
-                userid = userid2;
+                userid = claimValue;
             }
         }
 

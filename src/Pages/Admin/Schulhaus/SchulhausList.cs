@@ -172,21 +172,21 @@ namespace BlazorApp.Pages.Admin.Schulhaus
             {
                 AuthenticationState authState = await authenticationStateTask;
                 // This is the value of the user's first claim, or null when there are no claims.
-                var user = authState.User.Claims.FirstOrDefault()?.Value;
-                var u = authState.User;
-                if (u.Identity.IsAuthenticated)
+                var uid = authState.User.Claims.FirstOrDefault()?.Value;
+                var user = authState.User;
+                if (user.Identity.IsAuthenticated)
                 {
-                    await sessionStorage.SetItemAsync("UserID", user);
+                    await sessionStorage.SetItemAsync("UserID", uid);
                 }
                 else
                 {
                     // Both branches store the same value. For an unauthenticated user this may be
                     // null, so the lookup repeats on the next render.
-                    await sessionStorage.SetItemAsync("UserID", user);
+                    await sessionStorage.SetItemAsync("UserID", uid);
 
                 }
                 // The stored id is the one the save handlers stamp, from this render on.
-                userid = user;
+                userid = uid;
 
             }
         }

@@ -195,24 +195,24 @@ namespace BlazorApp.Pages.Admin.Zeiten
                 // When no ID is cached in session storage, the value of the first claim is stored,
                 // whether or not the user is authenticated.
                 AuthenticationState authstate = await authenticationStateTask;
-                  string displayname = authstate.User.Claims.FirstOrDefault()?.Value;
+                  string claimValue = authstate.User.Claims.FirstOrDefault()?.Value;
                   var user = authstate.User;
 
                   if (user.Identity.IsAuthenticated)
 
                   {
-                      await sessionStorage.SetItemAsync("UserID", displayname);
+                      await sessionStorage.SetItemAsync("UserID", claimValue);
 
                   }
                   else
 
                     {
 
-                        await sessionStorage.SetItemAsync("UserID", displayname);
+                        await sessionStorage.SetItemAsync("UserID", claimValue);
 
                     }
                     // The stored id is the one the save handlers stamp, from this render on.
-                    userid = displayname;
+                    userid = claimValue;
             }
 
         }
@@ -313,14 +313,14 @@ namespace BlazorApp.Pages.Admin.Zeiten
             // appears. After the last page the search ends, for a row that no page shows.
             for (int i = 1; i <= pageCount; i++)
             {
-                List<BWPMModels.Zeiten> waitings = await Grid.GetCurrentViewRecords();
+                List<BWPMModels.Zeiten> records = await Grid.GetCurrentViewRecords();
 
                 for (int p = 0; p < Grid.PageSettings.PageSize; p++)
                 {
-                    if (p < waitings.Count)
+                    if (p < records.Count)
 
                     {
-                        if (waitings[p].ID == Value)
+                        if (records[p].ID == Value)
                         {
                             // foundrow is the index within the current page, not within all rows.
                             // It is the value passed to SelectRow.

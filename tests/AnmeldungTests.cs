@@ -6,7 +6,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// J2 to J4 through the program's own HTTP pipeline: registration with a role, sign-in, sign-out.
+    /// Through the program's own HTTP pipeline: registration with a role, sign-in, sign-out.
     /// </summary>
     public class AnmeldungTests : IClassFixture<WebApplicationFactory<Program>>
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// J5 and J11 to J14: the configuration and the user pages.
+    /// The configuration and the user pages.
     /// </summary>
     public class BenutzerTests : Seitentest
     {

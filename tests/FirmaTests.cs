@@ -9,7 +9,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// J15 to J18: the company area for a Firma user, and the rules it rests on.
+    /// The company area for a Firma user, and the rules it rests on.
     /// </summary>
     public class FirmaTests : Seitentest
     {
@@ -25,7 +25,7 @@ namespace BlazorApp.Tests
         [Fact]
         public void Company_zeigt_gespeicherte_Werte_speichert_und_meldet_leeren_Namen()
         {
-            Firma firma = FirmaVon("firma-j15", "Beck AG");
+            Firma firma = FirmaVon("firma-beck", "Beck AG");
             var seite = Render<Company>();
 
             seite.WaitForAssertion(() => Assert.Equal("Beck AG", seite.Find("#namez1").GetAttribute("value")));
@@ -42,9 +42,9 @@ namespace BlazorApp.Tests
         [Fact]
         public void CompanyContact_zeigt_aktive_Kontakte_und_speichert_Add_und_Edit()
         {
-            Firma firma = FirmaVon("firma-j16", "Kern AG");
-            AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Alt", aktiv = false, mutierer = "firma-j16", mutiert_am = DateTime.Now });
-            AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Brun", aktiv = true, mutierer = "firma-j16", mutiert_am = DateTime.Now });
+            Firma firma = FirmaVon("firma-kern", "Kern AG");
+            AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Alt", aktiv = false, mutierer = "firma-kern", mutiert_am = DateTime.Now });
+            AnsprechpartnerController.POST(new Ansprechpartner { FirmaID = firma.ID, name = "Brun", aktiv = true, mutierer = "firma-kern", mutiert_am = DateTime.Now });
             var seite = Render<CompanyContact>();
 
             seite.WaitForAssertion(() => Assert.Single(seite.FindAll("tbody tr")));
@@ -52,7 +52,7 @@ namespace BlazorApp.Tests
 
             Erfassen(seite, "Add", ("name", "Caflisch"), ("vorname", "Gian"));
             Ansprechpartner neu = AnsprechpartnerController.GetByFirmaID(firma.ID).Single(a => a.name == "Caflisch");
-            Assert.Equal((true, "firma-j16"), (neu.aktiv.Value, neu.mutierer));
+            Assert.Equal((true, "firma-kern"), (neu.aktiv.Value, neu.mutierer));
             Assert.Equal(2, seite.FindAll("tbody tr").Count);
 
             Erfassen(seite, "Edit", ("tel", "081 123"));
@@ -84,7 +84,7 @@ namespace BlazorApp.Tests
             FirmaberufController.POST(new Firmaberuf { firmaID = fremde.ID, anzahl = 9, bemerkung = "Fremdes Angebot", aktiv = true, mutierer = "firma-fremd", mutiert_am = DateTime.Now });
             // The browser's session storage names the other firm.
             JSInterop.Setup<string>("sessionStorage.getItem", "FirmaID").SetResult("\"" + fremde.ID + "\"");
-            Firma firma = FirmaVon("firma-j17", "Caduff AG");
+            Firma firma = FirmaVon("firma-caduff", "Caduff AG");
             var seite = Angebotsseite(firma);
             Assert.DoesNotContain("Fremdes Angebot", seite.Markup);
 
@@ -103,7 +103,7 @@ namespace BlazorApp.Tests
 
             Firmaberuf angebot = FirmaberufController.GetAllAktiveByFirmaID(firma.ID).Single();
             int sialm = AnsprechpartnerController.GetByFirmaID(firma.ID).Single(a => a.name == "Sialm").ID;
-            Assert.Equal((4, "Schnuppern", "firma-j17", sialm), (angebot.anzahl.Value, angebot.bemerkung, angebot.mutierer, angebot.ansprechpartnerID.Value));
+            Assert.Equal((4, "Schnuppern", "firma-caduff", sialm), (angebot.anzahl.Value, angebot.bemerkung, angebot.mutierer, angebot.ansprechpartnerID.Value));
             seite.WaitForAssertion(() => Assert.Contains("Werkklasse", seite.Find("tbody tr").TextContent));
             Assert.Contains("Sialm", seite.Find("tbody tr").TextContent);
 

@@ -6,7 +6,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// J1: the layout's header, theme picker, sidebar toggle and the menu by role.
+    /// The layout's header, theme picker, sidebar toggle and the menu by role.
     /// </summary>
     public class LayoutTests : Seitentest
     {

@@ -10,7 +10,7 @@ using Xunit;
 namespace BlazorApp.Tests
 {
     /// <summary>
-    /// J6 to J10: the master-data lists store Add and Edit, and the grid selects the saved row.
+    /// The master-data lists store Add and Edit, and the grid selects the saved row.
     /// </summary>
     public class StammdatenTests : Seitentest
     {

@@ -338,9 +338,7 @@ namespace BlazorApp.Pages.Admin.AspNetUsers
         {
             if (args.Item.Text == "Passwort ändern")
             {
-                var selectedrecords = await this.Grid.GetSelectedRecords();
-
-                var selected = selectedrecords as System.Collections.Generic.List<BWPMModels.AspNetUserRolle>;
+                var selected = await this.Grid.GetSelectedRecords();
                 if (selected != null && selected.Count > 0)
                 {
                     Username = selected[0].UserName;

@@ -237,11 +237,11 @@ namespace BlazorApp.Pages.Admin.KlassenTyp
             for (int i = 1; i <= PageCount; i++)
             {
                 List<Klassentyp> rows = await Grid.GetCurrentViewRecords();
-                for (int dr = 0; dr < Grid.PageSettings.PageSize; dr++)
+                for (int r = 0; r < Grid.PageSettings.PageSize; r++)
                 {
-                    if (dr < rows.Count && rows[dr].ID == Value)
+                    if (r < rows.Count && rows[r].ID == Value)
                     {
-                        foundrow = dr;
+                        foundrow = r;
                         ContinuePaging = false;
                         break;
                     }

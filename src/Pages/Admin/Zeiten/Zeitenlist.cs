@@ -259,10 +259,10 @@ namespace BlazorApp.Pages.Admin.Zeiten
 
                 // Only the records of the current view are renumbered, in the order shown; a
                 // later page goes on from the rows of the pages before it.
-                List<BWPMModels.Zeiten> datas = await Grid.GetCurrentViewRecords();
+                List<BWPMModels.Zeiten> viewRecords = await Grid.GetCurrentViewRecords();
 
                 int zaehler = (Grid.PageSettings.CurrentPage - 1) * Grid.PageSettings.PageSize + 1;
-                foreach (BWPMModels.Zeiten orderrow in datas)
+                foreach (BWPMModels.Zeiten orderrow in viewRecords)
                 {
                     // Each row's sequence number is its 1-based position in the whole view, written
                     // back with PUT one row at a time.
